@@ -142,7 +142,7 @@ public class Ball : MonoBehaviour
 		_ballCircleCollider2D.enabled = true;
 		
 		_ballType = ballType;
-		if(_ballType == WorldController.BallType.white)
+		if(_ballType == WorldController.BallType.normal)
 		{
 			_ballSpriteRenderer.sprite = _whiteBallSprite;
 		}

@@ -127,7 +127,7 @@ public class HoopController : MonoBehaviour
 		Ball ball = other.GetComponent<Ball>();
 		// GetComponent returns null for a collider without a Ball, so only balls should reach this
 		// trigger.
-		if(ball.GetBallType() == WorldController.BallType.white)
+		if(ball.GetBallType() == WorldController.BallType.normal)
 		{
 			//white ball
 			GameObject popUpSpritePrefab = Instantiate(AssetController.Instance.SpriteAsset.PlusOneSprite, transform.position, Quaternion.identity);
@@ -322,7 +322,7 @@ public class HoopController : MonoBehaviour
 		{
 			_timeBetweenMovement = 5;
 		}
-		else if(score > 70)
+		else if(score >= 70)
 		{
 			_timeBetweenMovement = 4;
 		}

@@ -98,11 +98,12 @@ public class UITutorial : MonoBehaviour
 
 	/// <summary>
 	/// Entry point before play: shows the tutorial or goes straight to the countdown. When disabled
-	/// it returns without starting the countdown.
+	/// it goes straight to the countdown.
 	/// </summary>
 	public void DisplayTutorial ()
 	{
 		if (!_tutorialEnabled) {
+			_uiCountdown.CountdownGamePlay ();
 			return;
 		}
         SaveGameController.Instance.SaveGameData.werejustgonnashoveeverythinginhere += "after if in DisplayTutorial \n";

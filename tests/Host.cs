@@ -1,0 +1,71 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// The engine stand-in is static: one test at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Drives the example's scene as the example does: frames, the scripts' buttons and SendMessage for physics.</summary>
+static class Host
+{
+    public const float Frame = 1f / 60f;
+
+    public static void Seconds(float seconds) => Engine.Frames((int)Math.Round(seconds / Frame), Frame);
+
+    /// <summary>The highest value read over the frames of that many seconds.</summary>
+    public static float Peak(Func<float> read, float seconds)
+    {
+        float peak = float.MinValue;
+        for (int i = 0; i < (int)Math.Round(seconds / Frame); i++)
+        {
+            Engine.Frame(Frame);
+            peak = Math.Max(peak, read());
+        }
+        return peak;
+    }
+
+    /// <summary>Play, close the tutorial, and the countdown: the first game runs.</summary>
+    public static GameScene Started()
+    {
+        GameScene s = GameScene.Build();
+        Engine.Frame(Frame);
+        s.Tutorial.DisplayTutorial();
+        s.UI.UIHide();
+        Seconds(3.1f);
+        return s;
+    }
+
+    /// <summary>A started game that scored one point and ran until the health bar emptied.</summary>
+    public static GameScene Ended()
+    {
+        GameScene s = Started();
+        Hoop(s, Spawned(s, WorldController.BallType.normal));
+        Seconds(21);
+        return s;
+    }
+
+    public static List<GameObject> BallList(GameScene s) => Fields.Get<List<GameObject>>(s.World, "_ballList");
+
+    public static List<Ball> Balls(GameScene s) => BallList(s).Where(g => g.activeSelf).Select(g => g.GetComponent<Ball>()).ToList();
+
+    /// <summary>A live spawned ball that has had its first frame, set up as the given type.</summary>
+    public static Ball Spawned(GameScene s, WorldController.BallType type)
+    {
+        while (!Balls(s).Any(b => b.GetComponent<CircleCollider2D>().enabled)) Engine.Frame(Frame);
+        Ball ball = Balls(s).First(b => b.GetComponent<CircleCollider2D>().enabled);
+        Engine.Frame(Frame);
+        ball.SetUp(type);
+        return ball;
+    }
+
+    /// <summary>A ball entering the hoop's trigger: both get OnTriggerEnter2D, as from Unity's physics.</summary>
+    public static void Hoop(GameScene s, Ball ball)
+    {
+        s.Hoop.gameObject.SendMessage("OnTriggerEnter2D", ball.GetComponent<Collider2D>());
+        ball.gameObject.SendMessage("OnTriggerEnter2D", s.HoopCollider);
+    }
+
+    public static Color PopUpColor() => UnityEngine.Object.FindObjectOfType<PopUpSprite>().GetComponent<SpriteRenderer>().color;
+}
