@@ -13,6 +13,9 @@ public class UIAnimator : MonoBehaviour
 	#endregion
 
 	[SerializeField] GameObject _contentGameObject;
+	/// <summary>
+	/// The full-screen UI background behind the panels, shared by every panel's UIAnimator.
+	/// </summary>
 	[SerializeField] Image _uiBackgroundImage;
 	[SerializeField] Color _backgroundColor = new Color (0f, 0f, 0f, 0.8f);
 

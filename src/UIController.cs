@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// Keeps the stack of open UIs; ActiveUI is its top. Main is the only entry before the first game.
@@ -25,10 +24,6 @@ public class UIController : MonoBehaviour
 	UIShop _uiShop;
 	UIRateGame _uiRateGame;
 
-	/// <summary>
-	/// The full-screen image behind the panels; each panel's UIAnimator shows it in its colour.
-	/// </summary>
-	[SerializeField] Image _uiBackgroundImage;
 	[SerializeField] UIAnimator _gameContinueUIAnimator;
 
 	List<UIType> _uiStack = new List<UIType> { UIType.Main };
