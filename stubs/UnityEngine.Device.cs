@@ -107,7 +107,7 @@ namespace UnityEngine
             get
             {
                 foreach (GameObject g in Engine.objects)
-                    if (g.activeInHierarchy && g.CompareTag("MainCamera") && g.GetComponent<Camera>() != null) return g.GetComponent<Camera>();
+                    if (g.activeInHierarchy && g.CompareTag("MainCamera") && g.GetComponent<Camera>() is Camera camera) return camera;
                 return null;
             }
         }
