@@ -38,7 +38,7 @@ public class UIViewCoin : MonoBehaviour
 	#region Functions
 	public void UpdateCoinText (float duration)
 	{
-		StopCoroutine (CoinCountToTarget (SaveGameController.Instance.SaveGameData.Coin, duration));
+		StopAllCoroutines ();
 		StartCoroutine (CoinCountToTarget (SaveGameController.Instance.SaveGameData.Coin, duration));
 	}
 

@@ -37,7 +37,7 @@ public class UIViewScore : MonoBehaviour
 	#region Functions
 	public void UpdateScoreText (float duration)
 	{
-		StopCoroutine (ScoreCountToTarget (SaveGameController.Instance.SaveGameData.Score, duration));
+		StopAllCoroutines ();
 		StartCoroutine (ScoreCountToTarget (SaveGameController.Instance.SaveGameData.Score, duration));
 	}
 

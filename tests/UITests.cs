@@ -122,6 +122,18 @@ public class UITests
         Host.Seconds(0.6f);
         Assert.Equal("100", s.CoinText.text);
         Assert.Equal("100", s.ScoreText.text);
+
+        // A newer value interrupts the running count: the labels land on it and stay.
+        s.Save.SaveGameData.Coin = s.Save.SaveGameData.Score = 200;
+        s.ViewCoin.UpdateCoinText(1);
+        s.ViewScore.UpdateScoreText(1);
+        Host.Seconds(0.5f);
+        s.Save.SaveGameData.Coin = s.Save.SaveGameData.Score = 201;
+        s.ViewCoin.UpdateCoinText(0);
+        s.ViewScore.UpdateScoreText(0);
+        Host.Seconds(1);
+        Assert.Equal("201", s.CoinText.text);
+        Assert.Equal("201", s.ScoreText.text);
     }
 
     [Fact]
