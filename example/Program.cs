@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 
@@ -34,14 +33,12 @@ public static class Program
         Print($"Touched right: paddle x {s.Paddle.transform.position.x:0.00}");
 
         Ball normal = WaitForBall(WorldController.BallType.normal);
-        s.Hoop.gameObject.SendMessage("OnTriggerEnter2D", normal.GetComponent<Collider2D>());
-        normal.gameObject.SendMessage("OnTriggerEnter2D", s.HoopCollider);
+        s.EnterHoop(normal);
         Engine.Frame(Frame);
         Print($"Normal ball through the hoop: pop-up {(GameObject.Find("PlusOne(Clone)") != null ? "made" : "none")}");
 
         Ball coin = WaitForBall(WorldController.BallType.coin);
-        s.Hoop.gameObject.SendMessage("OnTriggerEnter2D", coin.GetComponent<Collider2D>());
-        coin.gameObject.SendMessage("OnTriggerEnter2D", s.HoopCollider);
+        s.EnterHoop(coin);
         Engine.Frame(Frame);
         Print("Coin ball through the hoop");
 
@@ -65,20 +62,17 @@ public static class Program
     {
         for (int i = 0; i < 60 * 30; i++)
         {
-            Ball ball = Balls().FirstOrDefault(b => b.GetBallType() == type && b.GetComponent<CircleCollider2D>().enabled);
+            Ball ball = s.Balls().FirstOrDefault(b => b.GetBallType() == type && b.GetComponent<CircleCollider2D>().enabled);
             Engine.Frame(Frame);
             if (ball != null) return ball;
         }
         throw new InvalidOperationException("No " + type + " ball spawned");
     }
 
-    static IEnumerable<Ball> Balls() =>
-        Fields.Get<List<GameObject>>(s.World, "_ballList").Where(g => g.activeSelf).Select(g => g.GetComponent<Ball>());
-
     static void Print(string step)
     {
         SaveGameData data = s.Save.SaveGameData;
         Console.WriteLine($"{step}\n  ActiveUI {s.UI.ActiveUI} | score label {s.ScoreText.text}, coin label {s.CoinText.text} | saved score {data.Score}, coins {data.Coin}"
-            + $" | balls live {Balls().Count()} | paddle x {s.Paddle.transform.position.x:0.00} | health {Fields.Get<float>(s.Hoop, "_health"):0.00}");
+            + $" | balls live {s.Balls().Count} | paddle x {s.Paddle.transform.position.x:0.00} | health {Fields.Get<float>(s.Hoop, "_health"):0.00}");
     }
 }

@@ -23,7 +23,6 @@ namespace DG.Tweening
 
     public enum RotateMode
     {
-        Fast,
         WorldAxisAdd
     }
 
@@ -70,7 +69,7 @@ namespace DG.Tweening
             position += dt;
             if (loops > 0 && position >= duration * loops)
             {
-                Apply(Eased(ease, loopType == LoopType.Yoyo && loops % 2 == 0 ? 0 : 1));
+                Apply(1);
                 onComplete?.Invoke();
                 return true;
             }
@@ -123,17 +122,12 @@ namespace DG.Tweening
             return s;
         }
 
-        /// <summary>A zero-length tween lands on its end value at once.</summary>
+        /// <summary>Plays from the next frame, as every tween does, a zero-length one too.</summary>
         internal static Tween To<T>(Func<T> get, Action<T> set, Func<T, T> end, float duration, Func<T, T, float, T> lerp)
         {
             T from = default, to = default;
             var t = new Tween { duration = duration, begin = () => to = end(from = get()), apply = p => set(p >= 1 ? to : lerp(from, to, p)) };
-            if (duration > 0) tweens.Add(t);
-            else
-            {
-                t.Begin();
-                t.Apply(1);
-            }
+            tweens.Add(t);
             return t;
         }
 
@@ -188,8 +182,8 @@ namespace DG.Tweening
         public static Tween DOMove(this Transform target, Vector3 endValue, float duration) =>
             DOTween.To<Vector3>(() => target.position, v => target.position = v, _ => endValue, duration, Lerp);
 
-        public static Tween DORotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast) =>
-            DOTween.To<Vector3>(() => target.eulerAngles, v => target.eulerAngles = v, s => mode == RotateMode.WorldAxisAdd ? s + endValue : endValue, duration, Lerp);
+        public static Tween DORotate(this Transform target, Vector3 endValue, float duration, RotateMode mode) =>
+            DOTween.To<Vector3>(() => target.eulerAngles, v => target.eulerAngles = v, s => s + endValue, duration, Lerp);
 
         public static Tween DOScale(this Transform target, Vector3 endValue, float duration) =>
             DOTween.To<Vector3>(() => target.localScale, v => target.localScale = v, _ => endValue, duration, Lerp);
@@ -221,7 +215,6 @@ namespace DG.Tweening
             Transform t = target.transform;
             return DOTween.To<Vector3>(() => t.position, v => t.position = v, s => s, duration, (a, b, p) =>
             {
-                if (p >= 1) return a;
                 double angle = UnityEngine.Random.Range(0f, 2 * (float)Math.PI);
                 float radius = UnityEngine.Random.Range(0f, strength * (1 - p));
                 return a + new Vector3((float)Math.Cos(angle) * radius, (float)Math.Sin(angle) * radius);

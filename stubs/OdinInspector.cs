@@ -5,9 +5,7 @@ namespace Sirenix.OdinInspector
 {
     public enum ButtonSizes
     {
-        Small,
-        Medium,
-        Large
+        Small
     }
 
     public sealed class ReadOnlyAttribute : Attribute

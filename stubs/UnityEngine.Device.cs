@@ -1,6 +1,8 @@
 // Stand-in for Unity's device, service, rendering, audio and 2D physics types (UnityEngine and
-// UnityEngine.Analytics, UnityEngine.SceneManagement). Nothing is rendered, played or simulated:
-// each service records what it was asked and prints one line.
+// UnityEngine.Analytics, UnityEngine.SceneManagement). Nothing is rendered, played or simulated.
+// Application.OpenURL, Handheld.Vibrate, Debug, AudioSource.PlayOneShot and
+// AnalyticsTracker.TriggerEvent record what they were asked and print one line; Input,
+// QualitySettings and Camera print none.
 using System;
 using System.Collections.Generic;
 
@@ -19,7 +21,6 @@ namespace UnityEngine
     public enum NetworkReachability
     {
         NotReachable,
-        ReachableViaCarrierDataNetwork,
         ReachableViaLocalAreaNetwork
     }
 
@@ -150,13 +151,11 @@ namespace UnityEngine
 
     public enum CollisionDetectionMode2D
     {
-        Discrete,
         Continuous
     }
 
     public enum ForceMode2D
     {
-        Force,
         Impulse
     }
 
@@ -169,13 +168,12 @@ namespace UnityEngine
 
         public Vector2 position
         {
-            get => transform.position;
             set => transform.position = new Vector3(value.x, value.y, transform.position.z);
         }
 
         public void AddForce(Vector2 force, ForceMode2D mode)
         {
-            velocity += mode == ForceMode2D.Impulse ? force / mass : force * (Time.deltaTime / mass);
+            velocity += force / mass;
         }
     }
 

@@ -200,6 +200,7 @@ public class ControllerTests
         RectTransform circleRect = circle.GetComponent<RectTransform>();
         Engine.Frame(Host.Frame);
         ripple.OnPointerDown(new PointerEventData { position = new Vector2(130, 120) });
+        Engine.Frame(0); // tweens play from the next frame
         Assert.Equal(new Vector2(30, 20), circleRect.anchoredPosition);
         Assert.Equal(1f, circle.color.a);
         Host.Seconds(0.6f);

@@ -77,7 +77,7 @@ public class GameTests
     {
         GameScene s = Host.Started();
         Ball normal = Host.Spawned(s, BallType.normal);
-        Host.Hoop(s, normal);
+        s.EnterHoop(normal);
         string saved = File.ReadAllText(Path.Combine(s.SaveFolder, "SaveGameData.json"));
         Assert.Equal(1, JsonUtility.FromJson<SaveGameData>(saved).Score);
         Assert.Equal("1", s.ScoreText.text);
@@ -87,7 +87,7 @@ public class GameTests
         Assert.Equal(0f, normal.GetComponent<SpriteRenderer>().color.a);
 
         Host.Seconds(1.3f);
-        Host.Hoop(s, Host.Spawned(s, BallType.coin));
+        s.EnterHoop(Host.Spawned(s, BallType.coin));
         Assert.Equal(2, s.Save.SaveGameData.Score);
         Assert.Equal(1, s.Save.SaveGameData.Coin);
         Assert.Equal("1", s.CoinText.text);
@@ -96,7 +96,7 @@ public class GameTests
         Host.Seconds(1.3f);
         Ball timer = Host.Spawned(s, BallType.timer);
         Fields.Set(s.Hoop, "_health", 5f);
-        Host.Hoop(s, timer);
+        s.EnterHoop(timer);
         Assert.Equal(7f, Fields.Get<float>(s.Hoop, "_health"));
         Assert.Equal(ColorExtension.HexToColor("#5BFFFFFF"), Host.PopUpColor());
     }
@@ -125,7 +125,7 @@ public class GameTests
         GameScene s = Host.Started();
         Host.Seconds(25);
         Assert.Equal(UIType.Game, s.UI.ActiveUI);
-        Host.Hoop(s, Host.Spawned(s, BallType.normal));
+        s.EnterHoop(Host.Spawned(s, BallType.normal));
         Host.Seconds(19);
         Assert.Equal(UIType.Game, s.UI.ActiveUI);
 
@@ -147,7 +147,7 @@ public class GameTests
         s.World.GameContinue();
         Assert.Equal(UIType.Game, s.UI.ActiveUI);
         Host.Seconds(0.1f);
-        Assert.NotEmpty(Host.Balls(s));
+        Assert.NotEmpty(s.Balls());
         Assert.Equal(1, s.Save.SaveGameData.Score);
         Assert.True(s.PaddleSprites.activeSelf && s.HoopSprites.activeSelf);
     }

@@ -41,31 +41,27 @@ static class Host
     public static GameScene Ended()
     {
         GameScene s = Started();
-        Hoop(s, Spawned(s, WorldController.BallType.normal));
+        s.EnterHoop(Spawned(s, WorldController.BallType.normal));
         Seconds(21);
         return s;
     }
 
     public static List<GameObject> BallList(GameScene s) => Fields.Get<List<GameObject>>(s.World, "_ballList");
 
-    public static List<Ball> Balls(GameScene s) => BallList(s).Where(g => g.activeSelf).Select(g => g.GetComponent<Ball>()).ToList();
-
     /// <summary>A live spawned ball that has had its first frame, set up as the given type.</summary>
     public static Ball Spawned(GameScene s, WorldController.BallType type)
     {
-        while (!Balls(s).Any(b => b.GetComponent<CircleCollider2D>().enabled)) Engine.Frame(Frame);
-        Ball ball = Balls(s).First(b => b.GetComponent<CircleCollider2D>().enabled);
+        while (!s.Balls().Any(b => b.GetComponent<CircleCollider2D>().enabled)) Engine.Frame(Frame);
+        Ball ball = s.Balls().First(b => b.GetComponent<CircleCollider2D>().enabled);
         Engine.Frame(Frame);
         ball.SetUp(type);
         return ball;
     }
 
-    /// <summary>A ball entering the hoop's trigger: both get OnTriggerEnter2D, as from Unity's physics.</summary>
-    public static void Hoop(GameScene s, Ball ball)
+    /// <summary>The pop-up's colour on the next frame, before time moves on: where its fade begins.</summary>
+    public static Color PopUpColor()
     {
-        s.Hoop.gameObject.SendMessage("OnTriggerEnter2D", ball.GetComponent<Collider2D>());
-        ball.gameObject.SendMessage("OnTriggerEnter2D", s.HoopCollider);
+        Engine.Frame(0);
+        return UnityEngine.Object.FindObjectOfType<PopUpSprite>().GetComponent<SpriteRenderer>().color;
     }
-
-    public static Color PopUpColor() => UnityEngine.Object.FindObjectOfType<PopUpSprite>().GetComponent<SpriteRenderer>().color;
 }
