@@ -23,7 +23,7 @@ public class GameTests
         Assert.Equal("3", s.CountdownText.text);
         Host.Seconds(2.9f);
         Assert.Equal(UIType.Main, s.UI.ActiveUI);
-        Assert.Empty(Host.BallList(s));
+        Assert.Empty(s.BallList());
 
         Host.Seconds(0.2f);
         Assert.Equal(UIType.Game, s.UI.ActiveUI);
@@ -38,7 +38,7 @@ public class GameTests
     public void PooledBallsSpawnInWavesAndAreReused()
     {
         GameScene s = Host.Started();
-        List<GameObject> balls = Host.BallList(s);
+        List<GameObject> balls = s.BallList();
         Assert.Single(balls);
         Assert.Equal(7f, balls[0].transform.position.y);
         s.Save.SaveGameData.Score = 25;
@@ -136,7 +136,7 @@ public class GameTests
         Assert.Equal(1, s.Game.GameOverCounter);
         Assert.True(s.Save.SaveGameData.AlphaModifier > 0);
         Host.Seconds(3);
-        Assert.Empty(Host.BallList(s));
+        Assert.Empty(s.BallList());
     }
 
     [Fact]

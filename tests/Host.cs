@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -45,8 +44,6 @@ static class Host
         Seconds(21);
         return s;
     }
-
-    public static List<GameObject> BallList(GameScene s) => Fields.Get<List<GameObject>>(s.World, "_ballList");
 
     /// <summary>A live spawned ball that has had its first frame, set up as the given type.</summary>
     public static Ball Spawned(GameScene s, WorldController.BallType type)

@@ -10,7 +10,7 @@ public class RuleTests
     public void SpawnDelayAndWaveSizeFollowScoreBands()
     {
         GameScene s = Host.Started();
-        List<GameObject> balls = Host.BallList(s);
+        List<GameObject> balls = s.BallList();
         var bands = new (int score, float delay, int wave)[]
         {
             (1, 1.35f, 1), (2, 1.35f, 2), (9, 1.35f, 2), (10, 1.325f, 2), (19, 1.325f, 2), (20, 1.3f, 3), (30, 1.25f, 3),
