@@ -209,6 +209,7 @@ public class ControllerTests
 
         ripple.GetComponent<Button>().interactable = false;
         ripple.OnPointerDown(new PointerEventData { position = new Vector2(100, 100) });
+        Engine.Frame(0);
         Assert.Equal(new Vector2(30, 20), circleRect.anchoredPosition);
     }
 }
