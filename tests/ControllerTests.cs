@@ -10,6 +10,8 @@ public class ControllerTests
 {
     static readonly Vector3 CameraStart = new Vector3(0, 0, -10);
 
+    static float CameraOffset() => (Camera.main.transform.position - CameraStart).magnitude;
+
     /// <summary>One animated object in a fresh scene, set up before play starts.</summary>
     static T Animated<T>(Action<T> setUp) where T : Component
     {
@@ -55,12 +57,12 @@ public class ControllerTests
         GameScene s = GameScene.Build();
         s.Game.ShakeCamera(0.3f, 0.25f, 15, 90);
         s.Game.ShakeCamera(2f, 0.25f, 15, 90);
-        Assert.True(Host.Peak(() => (Camera.main.transform.position - CameraStart).magnitude, 0.2f) > 0);
+        Assert.True(Host.Peak(CameraOffset, 0.2f) > 0);
         Host.Seconds(0.2f);
         Assert.Equal(CameraStart, Camera.main.transform.position);
-        Assert.Equal(0, Host.Peak(() => (Camera.main.transform.position - CameraStart).magnitude, 1));
+        Assert.Equal(0, Host.Peak(CameraOffset, 1));
         s.Game.ShakeCamera(0.3f, 0.25f, 15, 90);
-        Assert.True(Host.Peak(() => (Camera.main.transform.position - CameraStart).magnitude, 0.2f) > 0);
+        Assert.True(Host.Peak(CameraOffset, 0.2f) > 0);
     }
 
     [Fact]
@@ -106,7 +108,7 @@ public class ControllerTests
         Assert.Equal(100, Debug.logs.Count);
         Assert.All(Debug.logs, log => Assert.Contains(log, new[] { "Weak Enemy", "Medium Enemy", "Hard Enemy" }));
         demo.ThirdDemoMethod();
-        Assert.True(Host.Peak(() => (Camera.main.transform.position - CameraStart).magnitude, 0.2f) > 0);
+        Assert.True(Host.Peak(CameraOffset, 0.2f) > 0);
     }
 
     [Fact]

@@ -55,6 +55,9 @@ static class Host
         return ball;
     }
 
+    /// <summary>The rate prompt's stars in the lit colour.</summary>
+    public static int LitStars(GameScene s) => s.Stars.Count(star => star.color.Equals(ColorExtension.HexToColor("#009688FF")));
+
     /// <summary>The pop-up's colour on the next frame, before time moves on: where its fade begins.</summary>
     public static Color PopUpColor()
     {

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -121,7 +120,6 @@ public class RuleTests
     public void SliderLightsStarsByThreshold()
     {
         GameScene s = GameScene.Build();
-        Color lit = ColorExtension.HexToColor("#009688FF");
         var thresholds = new (float value, int stars)[]
         {
             (1f, 5), (0.001f, 0), (0.002f, 1), (0.16f, 1), (0.17f, 2), (0.40f, 2), (0.41f, 3), (0.63f, 3), (0.64f, 4), (0.85f, 4), (0.86f, 5)
@@ -129,7 +127,7 @@ public class RuleTests
         foreach (var (value, stars) in thresholds)
         {
             s.StarSlider.value = value;
-            Assert.Equal(stars, s.Stars.Count(star => star.color.Equals(lit)));
+            Assert.Equal(stars, Host.LitStars(s));
         }
     }
 }

@@ -7,8 +7,6 @@ using UIType = UIController.UIType;
 
 public class UITests
 {
-    static int LitStars(GameScene s) => s.Stars.Count(star => star.color.Equals(ColorExtension.HexToColor("#009688FF")));
-
     [Fact]
     public void ShopBuysWithEnoughCoinsRefusesWithTooFewAndEquipsOwnedThemes()
     {
@@ -58,13 +56,13 @@ public class UITests
         Assert.Equal(UIType.RateGame, s.UI.ActiveUI);
 
         s.StarSlider.value = 0.5f;
-        Assert.Equal(3, LitStars(s));
+        Assert.Equal(3, Host.LitStars(s));
         s.RateGame.Yes();
         Assert.Equal(s.Game.AndroidURL, Application.openedURLs.Last());
         Assert.False(s.Save.SaveGameData.UIRateGameEnabled);
         Assert.False(s.RateGame.CanDisplay());
         Assert.Equal(UIType.GameContinue, s.UI.ActiveUI);
-        Assert.Equal(0, LitStars(s));
+        Assert.Equal(0, Host.LitStars(s));
 
         s.Save.SaveGameData.UIRateGameEnabled = true;
         s.RateGame.Display(false);
