@@ -30,6 +30,11 @@ public class TransformPositionAnimator : MonoBehaviour
     if (_animateOnStart)
       StartAnimation();
   }
+  void OnDisable()
+  {
+    // Switching the object off stops the coroutine, so the flag is cleared with it.
+    _animating = false;
+  }
   [DisableInEditorMode]
   [Button("Start Animation", ButtonSizes.Small)]
   public void StartAnimation()

@@ -57,6 +57,12 @@ public class UIImageColorAnimator: MonoBehaviour
         }
     }
 
+    private void OnDisable ()
+    {
+        // Switching the object off stops the coroutine, so the flag is cleared with it.
+        _animating = false;
+    }
+
     #endregion Unity Functions
 
     #region Class Functions

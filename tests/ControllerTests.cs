@@ -185,6 +185,14 @@ public class ControllerTests
         Assert.Same(swapped, animator.GetComponent<Image>().sprite);
         Host.Seconds(0.2f);
         Assert.Same(source, animator.GetComponent<Image>().sprite);
+
+        // Switched off mid-animation and on again, it starts once more.
+        animator.gameObject.SetActive(false);
+        Engine.Frame(Host.Frame);
+        animator.gameObject.SetActive(true);
+        animator.StartAnimation();
+        Host.Seconds(0.8f);
+        Assert.Same(swapped, animator.GetComponent<Image>().sprite);
     }
 
     [Fact]
