@@ -192,7 +192,6 @@ public class UIRateGame : MonoBehaviour
 				Application.OpenURL (GameController.Instance.AndroidURL);
 			}
 		} else {
-			// Subject and body are appended without URL-escaping.
 			string email = "feedback@games.example";
 			string subject = string.Empty;
 			string body = "Please tell us your issue: ";
@@ -205,7 +204,7 @@ public class UIRateGame : MonoBehaviour
 				subject = Application.productName + " Issue - WSA V" + SaveGameController.Instance.SaveGameData.Version;
 			}
 
-			Application.OpenURL ("mailto:" + email + "?subject=" + subject + "&body=" + body);
+			Application.OpenURL ("mailto:" + email + "?subject=" + Uri.EscapeDataString (subject) + "&body=" + Uri.EscapeDataString (body));
 		}
 
 		// After any Yes the prompt is never shown again.

@@ -68,7 +68,7 @@ public class UITests
         s.RateGame.Display(false);
         s.StarSlider.value = 0.3f;
         s.RateGame.Yes();
-        Assert.Equal("mailto:feedback@games.example?subject=Game Issue - Android V1.0&body=Please tell us your issue: ", Application.openedURLs.Last());
+        Assert.Equal("mailto:feedback@games.example?subject=Game%20Issue%20-%20Android%20V1.0&body=Please%20tell%20us%20your%20issue%3A%20", Application.openedURLs.Last());
         Assert.False(s.Save.SaveGameData.UIRateGameEnabled);
 
         s.Save.SaveGameData.UIRateGameEnabled = true;
