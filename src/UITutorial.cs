@@ -90,6 +90,11 @@ public class UITutorial : MonoBehaviour
 		}
 		_uiAnimator.HideAnimation ();
 		_uiController.PopUI ();
+		// The looping hints go back to where they began and stop; Display starts them again.
+		foreach (RectTransform hint in new [] { _paddleDragRectTransform, _fingerDragRectTransform, _ballBounceRectTransform, _healthbarRectTransform, _ballCollectRectTransform }) {
+			hint.DORewind ();
+			hint.DOKill ();
+		}
 
 		GameController.Instance.ResumeGame ();
 		// Gameplay starts through the countdown after the tutorial closes.

@@ -2,6 +2,7 @@
 // their start to the end value, driven by the engine stand-in's frames.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -34,7 +35,8 @@ namespace DG.Tweening
         internal Ease ease = Ease.OutQuad;
         internal int loops = 1;
         internal LoopType loopType;
-        internal bool unscaled, started;
+        internal bool unscaled, started, paused;
+        internal Component target;
         internal readonly int frame = Engine.frameCount;
         internal TweenCallback onComplete;
         internal Action begin;
@@ -123,10 +125,10 @@ namespace DG.Tweening
         }
 
         /// <summary>Plays from the next frame, as every tween does, a zero-length one too.</summary>
-        internal static Tween To<T>(Func<T> get, Action<T> set, Func<T, T> end, float duration, Func<T, T, float, T> lerp)
+        internal static Tween To<T>(Component target, Func<T> get, Action<T> set, Func<T, T> end, float duration, Func<T, T, float, T> lerp)
         {
             T from = default, to = default;
-            var t = new Tween { duration = duration, begin = () => to = end(from = get()), apply = p => set(p >= 1 ? to : lerp(from, to, p)) };
+            var t = new Tween { target = target, duration = duration, begin = () => to = end(from = get()), apply = p => set(p >= 1 ? to : lerp(from, to, p)) };
             tweens.Add(t);
             return t;
         }
@@ -134,7 +136,7 @@ namespace DG.Tweening
         internal static void Update(float deltaTime, float unscaledDeltaTime)
         {
             foreach (Tween t in tweens.ToArray())
-                if (t.frame != Engine.frameCount && tweens.Contains(t) && t.Advance(t.unscaled ? unscaledDeltaTime : deltaTime)) tweens.Remove(t);
+                if (t.frame != Engine.frameCount && !t.paused && tweens.Contains(t) && t.Advance(t.unscaled ? unscaledDeltaTime : deltaTime)) tweens.Remove(t);
         }
     }
 
@@ -180,40 +182,55 @@ namespace DG.Tweening
         static Color Lerp(Color a, Color b, float p) => new Color(a.r + (b.r - a.r) * p, a.g + (b.g - a.g) * p, a.b + (b.b - a.b) * p, a.a + (b.a - a.a) * p);
 
         public static Tween DOMove(this Transform target, Vector3 endValue, float duration) =>
-            DOTween.To<Vector3>(() => target.position, v => target.position = v, _ => endValue, duration, Lerp);
+            DOTween.To<Vector3>(target, () => target.position, v => target.position = v, _ => endValue, duration, Lerp);
 
         public static Tween DORotate(this Transform target, Vector3 endValue, float duration, RotateMode mode) =>
-            DOTween.To<Vector3>(() => target.eulerAngles, v => target.eulerAngles = v, s => s + endValue, duration, Lerp);
+            DOTween.To<Vector3>(target, () => target.eulerAngles, v => target.eulerAngles = v, s => s + endValue, duration, Lerp);
 
         public static Tween DOScale(this Transform target, Vector3 endValue, float duration) =>
-            DOTween.To<Vector3>(() => target.localScale, v => target.localScale = v, _ => endValue, duration, Lerp);
+            DOTween.To<Vector3>(target, () => target.localScale, v => target.localScale = v, _ => endValue, duration, Lerp);
 
         public static Tween DOScale(this Transform target, float endValue, float duration) =>
             target.DOScale(new Vector3(endValue, endValue, endValue), duration);
 
         public static Tween DOScaleX(this Transform target, float endValue, float duration) =>
-            DOTween.To<Vector3>(() => target.localScale, v => target.localScale = v, s => new Vector3(endValue, s.y, s.z), duration, Lerp);
+            DOTween.To<Vector3>(target, () => target.localScale, v => target.localScale = v, s => new Vector3(endValue, s.y, s.z), duration, Lerp);
 
         public static Tween DOColor(this SpriteRenderer target, Color endValue, float duration) =>
-            DOTween.To<Color>(() => target.color, c => target.color = c, _ => endValue, duration, Lerp);
+            DOTween.To<Color>(target, () => target.color, c => target.color = c, _ => endValue, duration, Lerp);
 
         public static Tween DOColor(this Image target, Color endValue, float duration) =>
-            DOTween.To<Color>(() => target.color, c => target.color = c, _ => endValue, duration, Lerp);
+            DOTween.To<Color>(target, () => target.color, c => target.color = c, _ => endValue, duration, Lerp);
 
         public static Tween DOAnchorPos(this RectTransform target, Vector2 endValue, float duration) =>
-            DOTween.To<Vector3>(() => target.anchoredPosition, v => target.anchoredPosition = v, _ => endValue, duration, Lerp);
+            DOTween.To<Vector3>(target, () => target.anchoredPosition, v => target.anchoredPosition = v, _ => endValue, duration, Lerp);
 
         public static Tween DOAnchorPosX(this RectTransform target, float endValue, float duration) =>
-            DOTween.To<Vector3>(() => target.anchoredPosition, v => target.anchoredPosition = v, s => new Vector3(endValue, s.y), duration, Lerp);
+            DOTween.To<Vector3>(target, () => target.anchoredPosition, v => target.anchoredPosition = v, s => new Vector3(endValue, s.y), duration, Lerp);
 
         public static Tween DOAnchorPosY(this RectTransform target, float endValue, float duration) =>
-            DOTween.To<Vector3>(() => target.anchoredPosition, v => target.anchoredPosition = v, s => new Vector3(s.x, endValue), duration, Lerp);
+            DOTween.To<Vector3>(target, () => target.anchoredPosition, v => target.anchoredPosition = v, s => new Vector3(s.x, endValue), duration, Lerp);
+
+        /// <summary>Back to where the target's tweens began, paused there, as DOTween's Rewind.</summary>
+        public static int DORewind(this Component target)
+        {
+            Tween[] found = DOTween.tweens.Where(t => t.target == target).ToArray();
+            foreach (Tween t in found)
+            {
+                if (t.started) t.Apply(0);
+                t.paused = true;
+            }
+            return found.Length;
+        }
+
+        /// <summary>Removes the target's tweens where they stand.</summary>
+        public static int DOKill(this Component target) => DOTween.tweens.RemoveAll(t => t.target == target);
 
         /// <summary>Jitters around the start position, within a strength that fades out, and ends back on it.</summary>
         public static Tween DOShakePosition(this Camera target, float duration, float strength, int vibrato, float randomness)
         {
             Transform t = target.transform;
-            return DOTween.To<Vector3>(() => t.position, v => t.position = v, s => s, duration, (a, b, p) =>
+            return DOTween.To<Vector3>(target, () => t.position, v => t.position = v, s => s, duration, (a, b, p) =>
             {
                 double angle = UnityEngine.Random.Range(0f, 2 * (float)Math.PI);
                 float radius = UnityEngine.Random.Range(0f, strength * (1 - p));

@@ -86,6 +86,12 @@ public class UITests
         s.Game.IncrementGamePlayCounter();
         s.Tutorial.DisplayTutorial();
         Assert.Equal(UIType.Tutorial, s.UI.ActiveUI);
+        // The hints loop while shown; hidden, they rest where they began.
+        RectTransform paddleDrag = Fields.Get<RectTransform>(s.Tutorial, "_paddleDragRectTransform");
+        Assert.Equal(20f, Host.Peak(() => paddleDrag.anchoredPosition.x, 1), 3);
+        Host.Seconds(0.5f);
+        s.UI.UIHide();
+        Assert.Equal(0f, Host.Peak(() => paddleDrag.anchoredPosition.x, 1));
 
         s = GameScene.Build();
         s.Game.IncrementGamePlayCounter();
