@@ -199,14 +199,13 @@ public class HoopController : MonoBehaviour
 		Vector3 spawnPositionLeft = new Vector3(Random.Range(-1.5f, -0.5f), Random.Range(1f, 2f), 0);
 		// The integer overload of Random.Range returns -45 to 44.
 		Vector3 finalRotationLeft = new Vector3(0, 0, Random.Range(-45, 45));
-		// Tilts between -15 and 15 are pushed to 15 so the platform never lies nearly flat;
-		// WorldAxisAdd adds this to the current tilt instead of setting it.
+		// Tilts between -15 and 15 are pushed to 15 so the platform never lies nearly flat.
 		if(finalRotationLeft.z < 15f && finalRotationLeft.z > -15)
 		{
 			finalRotationLeft = new Vector3(0, 0, 15);
 		}
 		_leftPlatformTransform.DOMove(spawnPositionLeft, 1f);
-		_leftPlatformTransform.DORotate(finalRotationLeft, 1f, RotateMode.WorldAxisAdd);
+		_leftPlatformTransform.DORotate(finalRotationLeft, 1f);
 		
 		Vector3 spawnPositionRight = new Vector3(Random.Range(0.5f, 1.5f), Random.Range(1f, 2f), 0);
 		Vector3 finalRotationRight = new Vector3(0, 0, Random.Range(-45, 45));
@@ -216,7 +215,7 @@ public class HoopController : MonoBehaviour
 			finalRotationRight = new Vector3(0, 0, -15);
 		}
 		_rightPlatformTransform.DOMove(spawnPositionRight, 1f);
-		_rightPlatformTransform.DORotate(finalRotationRight, 1f, RotateMode.WorldAxisAdd);
+		_rightPlatformTransform.DORotate(finalRotationRight, 1f);
 	}
 
 	private void MovePlatformTop()
@@ -228,7 +227,7 @@ public class HoopController : MonoBehaviour
 			finalRotationLeft = new Vector3(0, 0, 15);
 		}
 		_topLeftPlatformTransform.DOMove(spawnPositionLeft, 1f);
-		_topLeftPlatformTransform.DORotate(finalRotationLeft, 1f, RotateMode.WorldAxisAdd);
+		_topLeftPlatformTransform.DORotate(finalRotationLeft, 1f);
 		
 		Vector3 spawnPositionRight = new Vector3(Random.Range(0.5f, 1.5f), Random.Range(3f, 4f), 0);
 		Vector3 finalRotationRight = new Vector3(0, 0, Random.Range(-45, 45));
@@ -237,7 +236,7 @@ public class HoopController : MonoBehaviour
 			finalRotationRight = new Vector3(0, 0, -15);
 		}
 		_topRightPlatformTransform.DOMove(spawnPositionRight, 1f);
-		_topRightPlatformTransform.DORotate(finalRotationRight, 1f, RotateMode.WorldAxisAdd);
+		_topRightPlatformTransform.DORotate(finalRotationRight, 1f);
 	}
 
 	private void SetUpTimer()

@@ -22,11 +22,6 @@ namespace DG.Tweening
         Yoyo
     }
 
-    public enum RotateMode
-    {
-        WorldAxisAdd
-    }
-
     public delegate void TweenCallback();
 
     public class Tween
@@ -184,8 +179,8 @@ namespace DG.Tweening
         public static Tween DOMove(this Transform target, Vector3 endValue, float duration) =>
             DOTween.To<Vector3>(target, () => target.position, v => target.position = v, _ => endValue, duration, Lerp);
 
-        public static Tween DORotate(this Transform target, Vector3 endValue, float duration, RotateMode mode) =>
-            DOTween.To<Vector3>(target, () => target.eulerAngles, v => target.eulerAngles = v, s => s + endValue, duration, Lerp);
+        public static Tween DORotate(this Transform target, Vector3 endValue, float duration) =>
+            DOTween.To<Vector3>(target, () => target.eulerAngles, v => target.eulerAngles = v, _ => endValue, duration, Lerp);
 
         public static Tween DOScale(this Transform target, Vector3 endValue, float duration) =>
             DOTween.To<Vector3>(target, () => target.localScale, v => target.localScale = v, _ => endValue, duration, Lerp);
