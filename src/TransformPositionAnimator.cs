@@ -9,7 +9,7 @@ public class TransformPositionAnimator : MonoBehaviour
 {
   new Transform transform;
   [SerializeField] PositionType _positionType;
-  Vector2 _sourcePosition;
+  Vector3 _sourcePosition;
   [SerializeField] Vector2 _animationPosition;
   [SerializeField] Ease _ease = Ease.OutSine;
   [SerializeField] [Range(0.5f, 20f)] float _startDelay = .5f;
@@ -65,7 +65,7 @@ public class TransformPositionAnimator : MonoBehaviour
       {
         // Offset mode adds the offset to the position captured in Awake, so later calls do not
         // drift from movement made after Awake.
-        var position = new Vector3(x: _sourcePosition.x + _animationPosition.x, y: _sourcePosition.y + _animationPosition.y);
+        var position = new Vector3(x: _sourcePosition.x + _animationPosition.x, y: _sourcePosition.y + _animationPosition.y, z: _sourcePosition.z);
         transform.DOMove(position, _duration).SetEase(_ease);
         // The return tween is delayed by one duration so it begins as the outward tween ends; one
         // cycle takes twice the duration.
@@ -87,7 +87,7 @@ public class TransformPositionAnimator : MonoBehaviour
     {
       if (_positionType == PositionType.FromCurrentPosition)
       {
-        var position = new Vector3(x: _sourcePosition.x + _animationPosition.x, y: _sourcePosition.y + _animationPosition.y);
+        var position = new Vector3(x: _sourcePosition.x + _animationPosition.x, y: _sourcePosition.y + _animationPosition.y, z: _sourcePosition.z);
         transform.DOMove(position, _duration).SetEase(_ease);
         transform.DOMove(_sourcePosition, _duration).SetEase(_ease).SetDelay(_duration);
       }

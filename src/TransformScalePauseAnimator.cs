@@ -21,7 +21,7 @@ public class TransformScalePauseAnimator : MonoBehaviour
     var sequence = DOTween.Sequence();
     // Independent update makes the pulse ignore time scale, so it keeps running while the game is
     // paused.
-    sequence.Append(transform.DOScale(_animationScale, _duration)).SetEase(_ease).SetUpdate(true);
+    sequence.Append(transform.DOScale(new Vector3(x: _animationScale.x, y: _animationScale.y, z: _sourceScale.z), _duration)).SetEase(_ease).SetUpdate(true);
     sequence.Append(transform.DOScale(_sourceScale, _duration)).SetEase(_ease).SetUpdate(true);
     // Minus one loops the grow-and-shrink sequence forever.
     sequence.SetLoops(-1);

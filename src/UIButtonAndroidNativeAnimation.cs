@@ -56,6 +56,9 @@ public class UIButtonAndroidNativeAnimation: MonoBehaviour, IPointerDownHandler
         // the rendering camera here.
         RectTransformUtility.ScreenPointToLocalPointInRectangle (_button.GetComponent<RectTransform> (), eventData.position, null, out position);
 
+        // A new press ends the ripple still running.
+        _circleRectTransform.DOKill ();
+        _circleImage.DOKill ();
         _circleRectTransform.DOAnchorPos (position, 0f).SetUpdate (true);
         _circleRectTransform.DOScale (0f, 0f).SetUpdate (true);
 
