@@ -30,7 +30,7 @@ namespace DG.Tweening
         internal Ease ease = Ease.OutQuad;
         internal int loops = 1;
         internal LoopType loopType;
-        internal bool unscaled, started, paused;
+        internal bool unscaled, started;
         internal Component target;
         internal readonly int frame = Engine.frameCount;
         internal TweenCallback onComplete;
@@ -131,7 +131,7 @@ namespace DG.Tweening
         internal static void Update(float deltaTime, float unscaledDeltaTime)
         {
             foreach (Tween t in tweens.ToArray())
-                if (t.frame != Engine.frameCount && !t.paused && tweens.Contains(t) && t.Advance(t.unscaled ? unscaledDeltaTime : deltaTime)) tweens.Remove(t);
+                if (t.frame != Engine.frameCount && tweens.Contains(t) && t.Advance(t.unscaled ? unscaledDeltaTime : deltaTime)) tweens.Remove(t);
         }
     }
 
@@ -206,15 +206,11 @@ namespace DG.Tweening
         public static Tween DOAnchorPosY(this RectTransform target, float endValue, float duration) =>
             DOTween.To<Vector3>(target, () => target.anchoredPosition, v => target.anchoredPosition = v, s => new Vector3(s.x, endValue), duration, Lerp);
 
-        /// <summary>Back to where the target's tweens began, paused there, as DOTween's Rewind.</summary>
+        /// <summary>Back to where the target's tweens began.</summary>
         public static int DORewind(this Component target)
         {
-            Tween[] found = DOTween.tweens.Where(t => t.target == target).ToArray();
-            foreach (Tween t in found)
-            {
-                if (t.started) t.Apply(0);
-                t.paused = true;
-            }
+            Tween[] found = DOTween.tweens.Where(t => t.target == target && t.started).ToArray();
+            foreach (Tween t in found) t.Apply(0);
             return found.Length;
         }
 
