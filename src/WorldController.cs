@@ -311,35 +311,35 @@ public class WorldController: MonoBehaviour
     /// </summary>
     private void SpawnBall (BallType ballType, float xStartPosition, FallDirection fallDirection)
     {
-        GameObject gameObject = PoolController.Instance.GetPooledObject (PoolController.PoolType.Ball);
-        Transform transform = gameObject.transform;
-        Rigidbody2D rigidbody2D = gameObject.GetComponent<Rigidbody2D> ();
-        transform.SetParent (_ballContainerTransform);
+        GameObject ballGameObject = PoolController.Instance.GetPooledObject (PoolController.PoolType.Ball);
+        Transform ballTransform = ballGameObject.transform;
+        Rigidbody2D ballRigidbody2D = ballGameObject.GetComponent<Rigidbody2D> ();
+        ballTransform.SetParent (_ballContainerTransform);
         // Moving the newest ball to the first sibling slot puts it first in the container's child
         // order.
-        transform.SetAsFirstSibling ();
-        gameObject.SetActive (true);
+        ballTransform.SetAsFirstSibling ();
+        ballGameObject.SetActive (true);
         // The list is kept in spawn order, so index 0 is always the oldest ball still tracked.
-        _ballList.Add (gameObject);
+        _ballList.Add (ballGameObject);
 
-        Ball ball = gameObject.GetComponent<Ball> ();
+        Ball ball = ballGameObject.GetComponent<Ball> ();
         ball.SetUp (ballType);
 
         if (fallDirection == FallDirection.down)
         {
-            transform.position = new Vector3 (xStartPosition, 7.0f, -1.0f);
+            ballTransform.position = new Vector3 (xStartPosition, 7.0f, -1.0f);
 
         }
         else if (fallDirection == FallDirection.right)
         {
-            transform.position = new Vector3 (xStartPosition, 7.0f, -1.0f);
-            rigidbody2D.AddForce (Vector2.right * 0.4f, ForceMode2D.Impulse);
+            ballTransform.position = new Vector3 (xStartPosition, 7.0f, -1.0f);
+            ballRigidbody2D.AddForce (Vector2.right * 0.4f, ForceMode2D.Impulse);
 
         }
         else if (fallDirection == FallDirection.left)
         {
-            transform.position = new Vector3 (xStartPosition, 7.0f, -1.0f);
-            rigidbody2D.AddForce (Vector2.left * 0.4f, ForceMode2D.Impulse);
+            ballTransform.position = new Vector3 (xStartPosition, 7.0f, -1.0f);
+            ballRigidbody2D.AddForce (Vector2.left * 0.4f, ForceMode2D.Impulse);
         }
 
         // The counter is only reset by StartGame and GameContinue, so once 40 balls have spawned
@@ -434,7 +434,7 @@ public class WorldController: MonoBehaviour
 
     private FallDirection FallDirectionTypeAI ()
     {
-        FallDirection selectedBallType = FallDirection.down;
+        FallDirection selectedFallDirection = FallDirection.down;
 
         // Down has twice the weight of each side direction, giving 50%, 25% and 25%.
         float[] fitness = { 1f, 0.5f, 0.5f };
@@ -443,17 +443,17 @@ public class WorldController: MonoBehaviour
 
         if (randomSelection == 0)
         {
-            selectedBallType = FallDirection.down;
+            selectedFallDirection = FallDirection.down;
         }
         else if (randomSelection == 1)
         {
-            selectedBallType = FallDirection.right;
+            selectedFallDirection = FallDirection.right;
         }
         else if (randomSelection == 2)
         {
-            selectedBallType = FallDirection.left;
+            selectedFallDirection = FallDirection.left;
         }
-        return selectedBallType;
+        return selectedFallDirection;
     }
 
 
