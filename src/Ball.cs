@@ -109,7 +109,7 @@ public class Ball : MonoBehaviour
 			DisableItem();
 
 			// Instantiate explosion sprite prefab.
-			GameObject spritePopFX = Instantiate
+			Instantiate
 			(
 				AssetController.Instance.SpriteAsset.ExplosionPrefab,
 				transform.position,

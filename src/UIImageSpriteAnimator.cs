@@ -18,7 +18,7 @@ public class UIImageSpriteAnimator: MonoBehaviour
     [SerializeField]
     private Sprite _animationSprite;
     [SerializeField]
-    private DG.Tweening.Ease _ease = Ease.OutCubic;
+    private Ease _ease = Ease.OutCubic;
     [Range (0.5f, 20f)]
     [SerializeField]
     private float _startDelay = 0.5f;

@@ -153,7 +153,7 @@ public class UIRateGame : MonoBehaviour
 
 		// The stored next-show time is in ticks; a negative difference means the time has passed
 		// and is clamped to 0. Example: next show 30 minutes ahead gives countdown 30, so hidden.
-		DateTime t1 = new DateTime (DateTime.Now.Ticks);
+		DateTime t1 = DateTime.Now;
 		DateTime t2 = new DateTime (SaveGameController.Instance.SaveGameData.UIRateGameNextShowTime);
 		TimeSpan diff = t2 - t1;
 		float countdown = (float)diff.TotalMinutes;
