@@ -127,7 +127,7 @@ public class FairnessController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Finds, in steps of 0.1, the smallest base whose powers 0..max summed and scaled by 0.001
+	/// Finds, in steps of 0.1, the smallest base whose powers 0..max summed and scaled by the delta
 	/// reach the maximum modifier, so one full streak can span the whole range.
 	/// </summary>
 	private float CalculateBase(int maximumConsecutiveGames, float maximumFairnessModifier)
@@ -140,7 +140,7 @@ public class FairnessController : MonoBehaviour
 		float initialBase = 0;
 		float totalDelta = 0;
 
-		while(0.001f * totalDelta < maximumFairnessModifier)
+		while(_delta * totalDelta < maximumFairnessModifier)
 		{
 			initialBase += 0.1f;
 			totalDelta = 0;
