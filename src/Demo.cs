@@ -90,8 +90,7 @@ public class Demo : MonoBehaviour
 	public void FirstDemoMethod()
 	{
 		string str = "demoooo";
-		// RemoveEverythingAfterFirst is an extension whose body is not shown here; the log shows
-		// whatever it leaves of "demoooo".
+		// Keeps what stands before the first "o": the log shows "dem".
 		str = str.RemoveEverythingAfterFirst("o");
 		Debug.Log(str);
 	}
