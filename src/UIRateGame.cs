@@ -153,9 +153,9 @@ public class UIRateGame : MonoBehaviour
 
 		// The stored next-show time is in ticks; a negative difference means the time has passed
 		// and is clamped to 0. Example: next show 30 minutes ahead gives countdown 30, so hidden.
-		DateTime t1 = DateTime.Now;
-		DateTime t2 = new DateTime (SaveGameController.Instance.SaveGameData.UIRateGameNextShowTime);
-		TimeSpan diff = t2 - t1;
+		DateTime now = DateTime.Now;
+		DateTime nextShowTime = new DateTime (SaveGameController.Instance.SaveGameData.UIRateGameNextShowTime);
+		TimeSpan diff = nextShowTime - now;
 		float countdown = (float)diff.TotalMinutes;
 		if (diff.TotalMinutes < 0) {
 			countdown = 0;
